@@ -59,12 +59,13 @@ public static class Program
         {
             var animator = Scenes.moving.GetComponent<Animator>();
             var states = new[] { "IdleToWalk", "IdleToYay" }.Where(s => animator && animator.GetBool(s));
-            lines.Add(Scenes.moving.name + " at " + Scenes.moving.transform.position + " " + string.Join(" ", states));
+            lines.Add(string.Join(" ", new[] { Scenes.moving.name, "at", Scenes.moving.transform.position.ToString() }.Concat(states)));
         }
         lines.AddRange(Engine.All<UILabel>().Select(l => l.gameObject.name + ": " + l.text));
         lines.AddRange(Engine.All<UISlider>().Select(s => s.gameObject.name + ": " + s.value.ToString("0.00", CultureInfo.InvariantCulture)));
         lines.AddRange(Engine.All<UISprite>().Select(s => s.gameObject.name + ": sprite " + s.spriteName));
-        lines.Add("shown: " + string.Join(", ", Scenes.panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
+        if (Scenes.panels.Length > 0)
+            lines.Add("shown: " + string.Join(", ", Scenes.panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
         return string.Join("\n", lines) + "\n";
     }
 
