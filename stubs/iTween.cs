@@ -74,7 +74,7 @@ public class iTween : MonoBehaviour
             var step = Vector3.Distance(points[i - 1], points[i]);
             if (left < step)
             {
-                transform.position = points[i - 1] + (points[i] - points[i - 1]) * (left / step);
+                transform.position = points[i - 1] + Vector3.Times(points[i] - points[i - 1], left / step);
                 return;
             }
             left -= step;
