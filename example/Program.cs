@@ -20,12 +20,13 @@ public static class Program
         {
             var words = line.Trim().Split(' ', 2);
             var arg = words.Length > 1 ? words[1].Trim() : "";
-            if (words[0] == "click" && GameObject.Find(arg))
-                Scenes.Click(arg);
-            else if (words[0] == "click")
+            if (words[0] == "click")
             {
-                Console.WriteLine("no active object named '" + arg + "'");
-                continue;
+                if (!Scenes.Click(arg))
+                {
+                    Console.WriteLine("no active object named '" + arg + "'");
+                    continue;
+                }
             }
             else if (words[0] == "key" && Enum.TryParse(arg, out KeyCode key))
                 Engine.Press(key);
@@ -51,8 +52,9 @@ public static class Program
         {
             for (int row = 0; row < 10; row++)
                 lines.Add(string.Concat(Enumerable.Range(0, 5).Select(col => Letter(board[row, col].transform.FindChild("StoneTween").GetComponent<Renderer>()))));
-            var player = GameObject.Find("Robot").GetComponent<Player>();
-            var ik = GameObject.Find("Robot").GetComponent<Animator>().GetIKPositionWeight(AvatarIKGoal.LeftHand) > 0 ? ", hands on it by IK" : "";
+            var robot = GameObject.Find("Robot");
+            var player = robot.GetComponent<Player>();
+            var ik = robot.GetComponent<Animator>().GetIKPositionWeight(AvatarIKGoal.LeftHand) > 0 ? ", hands on it by IK" : "";
             lines.Add("robot at place " + player.nowMovePos + ", carrying " + GameObject.Find("CatchSton").GetComponent<CatchSton>().ColorType + ik);
         }
         if (Scenes.moving)
