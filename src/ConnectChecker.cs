@@ -55,7 +55,7 @@ public class ConnectChecker : MonoBehaviour
         }
     }
 	void FixedUpdate () {
-		if(Input.GetKeyDown(KeyCode.Space)){
+		if(Input.GetKeyDown(KeyCode.Space)&&now==mainState.idle){
 			StartCoroutine("findAllBlock");
 		}
 	}
@@ -128,7 +128,7 @@ public class ConnectChecker : MonoBehaviour
             for (int j = 0; j < MaxWidth + 1; j++)
             {
                 ItemCollecter item = array[i, j].GetComponent<ItemCollecter>();
-                if (!item.m_isBlock)
+                if (!item.m_isBlock && item.m_colorType != CreatStone.COLORTYPE.transparent)
                 {
                     test.Add(item.gameObject.name, new List<GameObject>());
                     item.addKey = item.gameObject.name;
@@ -191,7 +191,7 @@ public class ConnectChecker : MonoBehaviour
             {
                 test[item.addKey].Add(rr.gameObject);
             }
-            else
+            else if (rr.addKey != item.addKey)
             {
                 foreach (var aa in test[rr.addKey])
                 {
@@ -209,7 +209,7 @@ public class ConnectChecker : MonoBehaviour
             {
                 test[item.addKey].Add(rr.gameObject);
             }
-            else
+            else if (rr.addKey != item.addKey)
             {
                 foreach (var aa in test[rr.addKey])
                 {
@@ -227,7 +227,7 @@ public class ConnectChecker : MonoBehaviour
             {
                 test[item.addKey].Add(rr.gameObject);
             }
-            else
+            else if (rr.addKey != item.addKey)
             {
                 foreach (var aa in test[rr.addKey])
                 {
@@ -245,7 +245,7 @@ public class ConnectChecker : MonoBehaviour
             {
                 test[item.addKey].Add(rr.gameObject);
             }
-            else
+            else if (rr.addKey != item.addKey)
             {
                 foreach (var aa in test[rr.addKey])
                 {

@@ -38,6 +38,11 @@ public class BoardTests
                 Assert.Equal(Play.Background(r, c), Play.ColorAt(r, c));
         Assert.Equal(ConnectChecker.mainState.idle, GameObject.Find("Manager").GetComponent<ConnectChecker>().now);
         Assert.Equal("4", Play.Text("FenShu"));
+
+        Play.SetBoard((0, 0), (0, 1), (0, 2), (0, 3));
+        Play.Key(KeyCode.Space);
+        Scenes.Run(3);
+        Assert.Equal("8", Play.Text("FenShu"));
     }
 
     [Fact]
