@@ -75,6 +75,10 @@ public class GameUI : MonoBehaviour {
     /// </summary>
     public void gameOver()
     {
+        if (GameObject.Find("Robot").GetComponent<Player>().gameTime == Player.GameTime.gameOver)
+        {
+            return;
+        }
         int tempFenshu = int.Parse(FenShu.text);
         Debug.Log(tempFenshu);
         if (PlayerPrefs.GetInt("one") < tempFenshu)

@@ -67,8 +67,10 @@ public class MenuTests
         GameUI._instance.setScores(12);
         Play.Click("Close");
         Assert.True(Play.Shown("EndUI"));
+        Play.Click("Close");
         Assert.Equal(12, PlayerPrefs.GetInt("one"));
         Assert.Equal(10, PlayerPrefs.GetInt("two"));
+        Assert.Equal(0, PlayerPrefs.GetInt("three"));
         Play.Key(KeyCode.RightArrow);
         Assert.Equal(1, Play.Robot.nowMovePos);
     }
@@ -113,18 +115,11 @@ public class MenuTests
         PlayerPrefs.SetInt("three", 3);
         var score = GameObject.Find("FenShu").GetComponent<UILabel>();
         int[] Top() { return new[] { PlayerPrefs.GetInt("one"), PlayerPrefs.GetInt("two"), PlayerPrefs.GetInt("three") }; }
+        int[] End(string text) { score.text = text; Play.Robot.gameTime = Player.GameTime.go; GameUI._instance.gameOver(); return Top(); }
 
-        score.text = "20";
-        GameUI._instance.gameOver();
-        Assert.Equal(new[] { 20, 10, 5 }, Top());
-        score.text = "15";
-        GameUI._instance.gameOver();
-        Assert.Equal(new[] { 20, 15, 10 }, Top());
-        score.text = "10";
-        GameUI._instance.gameOver();
-        Assert.Equal(new[] { 20, 15, 10 }, Top());
-        score.text = "6";
-        GameUI._instance.gameOver();
-        Assert.Equal(new[] { 20, 15, 10 }, Top());
+        Assert.Equal(new[] { 20, 10, 5 }, End("20"));
+        Assert.Equal(new[] { 20, 15, 10 }, End("15"));
+        Assert.Equal(new[] { 20, 15, 10 }, End("10"));
+        Assert.Equal(new[] { 20, 15, 10 }, End("6"));
     }
 }
