@@ -69,7 +69,7 @@ public class Player : MonoBehaviour {
 			if(isTakeBTN)
 			{
 				isPlayerStand2 = 0;
-				isTakeBTN = true;
+				isTakeBTN = false;
 			}
 			// Turns the character back to face 180 degrees once the counter goes above 1; each
 			// loop waits 0.5 s.
@@ -80,6 +80,7 @@ public class Player : MonoBehaviour {
 				StartCoroutine("rot",a);
 				isPlayerStand2 = 0;
 			}
+			isPlayerStand2++;
 			yield return new WaitForSeconds(0.5f);
 		}
 	}
@@ -120,8 +121,8 @@ public class Player : MonoBehaviour {
 				m_animation.SetBool("IdleToWalk",false);			
 				m_transform.rotation = Quaternion.Euler(new Vector3(0,180,0));
 			}
+			robotTime = RobotTime.idle;
 		}
-		robotTime = RobotTime.idle;
 	}
 	public void onRightBTNClick(GameObject go)
 	{	
@@ -151,8 +152,8 @@ public class Player : MonoBehaviour {
 				m_animation.SetBool("IdleToWalk",false);			
 				m_transform.rotation = Quaternion.Euler(new Vector3(0,180,0));
 			}
+			robotTime = RobotTime.idle;
 		}
-		robotTime = RobotTime.idle;
 	}
 	public void onCatchBTNClick(GameObject go)
 	{		
@@ -227,9 +228,7 @@ public class Player : MonoBehaviour {
 	}
 	IEnumerator playerMove()
 	{
-		// This runs every frame, so robotTime is set to go and back to idle each frame whether or
-		// not a key was pressed.
-		robotTime = RobotTime.go;
+		// This runs every frame; robotTime is set to go only while a key move runs.
 		bool ismove = false;
 		if(Input.GetKeyDown(KeyCode.LeftArrow))
 		{
@@ -257,6 +256,7 @@ public class Player : MonoBehaviour {
 		}
 		if(ismove)
 		{
+			robotTime = RobotTime.go;
 			m_transform.parent = movePos[nowMovePos];
 			m_animation.SetBool("IdleToWalk",true);
 			iTween.MoveTo(gameObject,m_transform.parent.position-new Vector3(0,0.45f,0),1.4f);
@@ -264,8 +264,8 @@ public class Player : MonoBehaviour {
 			// animation.
 			yield return new WaitForSeconds(0.6f);
 			m_animation.SetBool("IdleToWalk",false);
+			robotTime = RobotTime.idle;
 		}
-		robotTime = RobotTime.idle;
 	}
 	IEnumerator rot(Vector3 a)
 	{

@@ -5,6 +5,13 @@ public class RobotTests
 {
     static Vector3 PlacePosition(int place) { return GameObject.Find("Place" + place).transform.position - new Vector3(0, 0.45f, 0); }
 
+    static void AssertFacing(float angle)
+    {
+        var facing = Quaternion.Euler(new Vector3(0, angle, 0));
+        Assert.Equal(facing.y, Play.Robot.transform.rotation.y, 3);
+        Assert.Equal(facing.w, Play.Robot.transform.rotation.w, 3);
+    }
+
     [Fact]
     public void Buttons_and_arrow_keys_move_the_robot_between_places()
     {
@@ -16,7 +23,11 @@ public class RobotTests
         Play.Key(KeyCode.RightArrow);
         Assert.Equal(3, Play.Robot.nowMovePos);
         Play.Key(KeyCode.LeftArrow);
-        Scenes.Step();
+        Scenes.Run(0.1f);
+        Play.Click("Right");
+        Assert.Equal(2, Play.Robot.nowMovePos);
+        Scenes.Run(2);
+        AssertFacing(180);
         Play.Click("Right");
         Assert.Equal(1, Play.Robot.nowMovePos);
         Scenes.Run(1.6f);
@@ -28,17 +39,15 @@ public class RobotTests
     {
         Play.Start("Demo01");
         Play.Click("Right");
+        Scenes.Run(1);
         Play.Click("Right");
         Play.Key(KeyCode.LeftArrow);
         Assert.Equal(0, Play.Robot.nowMovePos);
-        for (int i = 0; i < 4; i++) Play.Click("Left");
+        for (int i = 0; i < 4; i++) { Play.Click("Left"); Scenes.Run(1); }
         Assert.Equal(4, Play.Robot.nowMovePos);
-        Scenes.Run(1);
-        Play.Click("Left");
+        Assert.True(Scenes.Click("Left"));
         Assert.Equal(4, Play.Robot.nowMovePos);
-        var turned = Quaternion.Euler(new Vector3(0, 90, 0));
-        Assert.Equal(turned.y, Play.Robot.transform.rotation.y, 3);
-        Assert.Equal(turned.w, Play.Robot.transform.rotation.w, 3);
+        AssertFacing(90);
         Play.Key(KeyCode.RightArrow);
         Assert.Equal(4, Play.Robot.nowMovePos);
     }
