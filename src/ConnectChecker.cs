@@ -186,73 +186,69 @@ public class ConnectChecker : MonoBehaviour
         }
         if (lItem)
         {
-            ItemCollecter rr = lItem;
-            if (rr.addKey == "")
+            if (lItem.addKey == "")
             {
-                test[item.addKey].Add(rr.gameObject);
+                test[item.addKey].Add(lItem.gameObject);
             }
-            else if (rr.addKey != item.addKey)
+            else if (lItem.addKey != item.addKey)
             {
-                foreach (var aa in test[rr.addKey])
+                foreach (var aa in test[lItem.addKey])
                 {
                     test[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[rr.addKey].Clear();
+                test[lItem.addKey].Clear();
             }
 
         }
         if (rItem)
         {
-            var rr = rItem;
-            if (rr.addKey == "")
+            if (rItem.addKey == "")
             {
-                test[item.addKey].Add(rr.gameObject);
+                test[item.addKey].Add(rItem.gameObject);
             }
-            else if (rr.addKey != item.addKey)
+            else if (rItem.addKey != item.addKey)
             {
-                foreach (var aa in test[rr.addKey])
+                foreach (var aa in test[rItem.addKey])
                 {
                     test[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[rr.addKey].Clear();
+                test[rItem.addKey].Clear();
             }
 
         }
         if (uItem)
         {
-            var rr = uItem;
-            if (rr.addKey == "")
+            if (uItem.addKey == "")
             {
-                test[item.addKey].Add(rr.gameObject);
+                test[item.addKey].Add(uItem.gameObject);
             }
-            else if (rr.addKey != item.addKey)
+            else if (uItem.addKey != item.addKey)
             {
-                foreach (var aa in test[rr.addKey])
+                foreach (var aa in test[uItem.addKey])
                 {
                     test[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[rr.addKey].Clear();
+                test[uItem.addKey].Clear();
             }
 
         }
         if (dItem)
         {
-            var rr = dItem;
-            if (rr.addKey == "")
+            if (dItem.addKey == "")
             {
-                test[item.addKey].Add(rr.gameObject);
+                test[item.addKey].Add(dItem.gameObject);
             }
-            else if (rr.addKey != item.addKey)
+            else if (dItem.addKey != item.addKey)
             {
-                foreach (var aa in test[rr.addKey])
+                foreach (var aa in test[dItem.addKey])
                 {
                     test[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[rr.addKey].Clear();
+                test[dItem.addKey].Clear();
             }
 
         }
@@ -345,7 +341,7 @@ public class ConnectChecker : MonoBehaviour
         {
             AllItems.Add(array[k, head.m_Y].GetComponent<ItemCollecter>());
         }
-        var ret = headItem.GetComponent<ItemCollecter>().m_colorType;
+        var ret = headItem.m_colorType;
         for (int i = 1; i < AllItems.Count; i++)
         {
             var Items = AllItems[i];
@@ -357,7 +353,7 @@ public class ConnectChecker : MonoBehaviour
         headItem.transform.FindChild("StoneTween").parent = AllItems[AllItems.Count - 1].gameObject.transform;
         // Places the recycled visual away from the board before the next InitializationUp tweens
         // it back onto its cell.
-        AllItems[AllItems.Count - 1].gameObject.transform.FindChild("StoneTween").transform.position = new Vector3(1, 1, 1);
+        AllItems[AllItems.Count - 1].gameObject.transform.FindChild("StoneTween").position = new Vector3(1, 1, 1);
         m_creatStone.initializationStonColor(AllItems[AllItems.Count - 1].gameObject);
         return ret;
     }
@@ -381,7 +377,7 @@ public class ConnectChecker : MonoBehaviour
             var map = array[Items.m_X + 1, head.m_Y].transform;
             tras.parent = map;
         }
-        Transform tra = AllItems[AllItems.Count - 1].transform.FindChild("StoneTween").transform;
+        Transform tra = AllItems[AllItems.Count - 1].transform.FindChild("StoneTween");
         headItem.m_colorType = colorType;
         tra.parent = headItem.gameObject.transform;
     }

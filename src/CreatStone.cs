@@ -36,7 +36,7 @@ public class CreatStone : MonoBehaviour
         {
             for (int j = 0; j < y; j++)
             {
-                var ss = Instantiate(prefabs_Stone, startPos, Quaternion.identity, gameObject.transform) as GameObject;
+                var ss = Instantiate(prefabs_Stone, startPos, Quaternion.identity, gameObject.transform);
                 // Names join row and column with no separator, so for example row 1 col 11 and row
                 // 11 col 1 both become "111". The name is also used as the group key in
                 // ConnectChecker.

@@ -52,8 +52,7 @@ public class GameUI : MonoBehaviour {
     {
         if (spirit.value > 0)
         {
-            float f = 0.08f;
-            spirit.value -= f;
+            spirit.value -= 0.08f;
         }
         else
         {
@@ -62,8 +61,7 @@ public class GameUI : MonoBehaviour {
     }
     public void setSpiritAdd()
     {
-        float f = 0.2f;
-        spirit.value += f;
+        spirit.value += 0.2f;
     }
     public void endBtn(GameObject go)
     {

@@ -94,23 +94,19 @@ public class ItemCollecter : MonoBehaviour
         m_isBlock = true;
         if (lItem && (!lItem.m_isBlock))
         {
-            var go = lItem;
-            go.findColorWithMe(key);
+            lItem.findColorWithMe(key);
         }
         if (rItem && (!rItem.m_isBlock))
         {
-            var go = rItem;
-            go.findColorWithMe(key);
+            rItem.findColorWithMe(key);
         }
         if (uItem && !uItem.m_isBlock)
         {
-            var go = uItem;
-            go.findColorWithMe(key);
+            uItem.findColorWithMe(key);
         }
         if (dItem && (!dItem.m_isBlock))
         {
-            var go = dItem;
-            go.findColorWithMe(key);
+            dItem.findColorWithMe(key);
         }
     }
 }
