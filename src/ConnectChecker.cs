@@ -26,7 +26,7 @@ public class ConnectChecker : MonoBehaviour
     /// every stone reached from it. It must be emptied by cleanAllMap before the next setBlockNum,
     /// or Add throws on duplicate keys.
     /// </summary>
-    public Dictionary<string, List<GameObject>> test = new Dictionary<string, List<GameObject>>();
+    public Dictionary<string, List<GameObject>> groups = new Dictionary<string, List<GameObject>>();
     public int MaxHeight;
     public int MaxWidth;
     public CreatStone m_creatStone;
@@ -130,7 +130,7 @@ public class ConnectChecker : MonoBehaviour
                 ItemCollecter item = array[i, j].GetComponent<ItemCollecter>();
                 if (!item.m_isBlock && item.m_colorType != CreatStone.COLORTYPE.transparent)
                 {
-                    test.Add(item.gameObject.name, new List<GameObject>());
+                    groups.Add(item.gameObject.name, new List<GameObject>());
                     item.addKey = item.gameObject.name;
                     item.findColorWithMe(item.gameObject.name);
                 }
@@ -140,7 +140,7 @@ public class ConnectChecker : MonoBehaviour
     }
     /// <summary>
     /// Merges same-colored neighbours into the item's group. It needs addKey to be set on item
-    /// beforehand, or the test lookup fails.
+    /// beforehand, or the groups lookup fails.
     /// </summary>
     public void setBlockNumTest(ItemCollecter item, string key)
     {
@@ -188,16 +188,16 @@ public class ConnectChecker : MonoBehaviour
         {
             if (lItem.addKey == "")
             {
-                test[item.addKey].Add(lItem.gameObject);
+                groups[item.addKey].Add(lItem.gameObject);
             }
             else if (lItem.addKey != item.addKey)
             {
-                foreach (var aa in test[lItem.addKey])
+                foreach (var aa in groups[lItem.addKey])
                 {
-                    test[item.addKey].Add(aa);
+                    groups[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[lItem.addKey].Clear();
+                groups[lItem.addKey].Clear();
             }
 
         }
@@ -205,16 +205,16 @@ public class ConnectChecker : MonoBehaviour
         {
             if (rItem.addKey == "")
             {
-                test[item.addKey].Add(rItem.gameObject);
+                groups[item.addKey].Add(rItem.gameObject);
             }
             else if (rItem.addKey != item.addKey)
             {
-                foreach (var aa in test[rItem.addKey])
+                foreach (var aa in groups[rItem.addKey])
                 {
-                    test[item.addKey].Add(aa);
+                    groups[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[rItem.addKey].Clear();
+                groups[rItem.addKey].Clear();
             }
 
         }
@@ -222,16 +222,16 @@ public class ConnectChecker : MonoBehaviour
         {
             if (uItem.addKey == "")
             {
-                test[item.addKey].Add(uItem.gameObject);
+                groups[item.addKey].Add(uItem.gameObject);
             }
             else if (uItem.addKey != item.addKey)
             {
-                foreach (var aa in test[uItem.addKey])
+                foreach (var aa in groups[uItem.addKey])
                 {
-                    test[item.addKey].Add(aa);
+                    groups[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[uItem.addKey].Clear();
+                groups[uItem.addKey].Clear();
             }
 
         }
@@ -239,16 +239,16 @@ public class ConnectChecker : MonoBehaviour
         {
             if (dItem.addKey == "")
             {
-                test[item.addKey].Add(dItem.gameObject);
+                groups[item.addKey].Add(dItem.gameObject);
             }
             else if (dItem.addKey != item.addKey)
             {
-                foreach (var aa in test[dItem.addKey])
+                foreach (var aa in groups[dItem.addKey])
                 {
-                    test[item.addKey].Add(aa);
+                    groups[item.addKey].Add(aa);
                     aa.GetComponent<ItemCollecter>().addKey = item.addKey;
                 }
-                test[dItem.addKey].Clear();
+                groups[dItem.addKey].Clear();
             }
 
         }
@@ -264,12 +264,12 @@ public class ConnectChecker : MonoBehaviour
         var clean = false;
         // Only the contents of the lists are changed here, never the dictionary itself, so
         // enumerating Keys stays valid.
-        foreach (var item in test.Keys)
+        foreach (var item in groups.Keys)
         {
-            if (test[item].Count > 3)
+            if (groups[item].Count > 3)
             {
                 clean = true;
-                foreach (var a in test[item])
+                foreach (var a in groups[item])
                 {
                     GameObject go;
                     switch (a.GetComponent<ItemCollecter>().m_colorType)
@@ -298,12 +298,12 @@ public class ConnectChecker : MonoBehaviour
                     Destroy(go, 3f);
                     a.GetComponent<ItemCollecter>().m_colorType = CreatStone.COLORTYPE.transparent;
                     a.transform.FindChild("StoneTween").GetComponent<ItemView>().initializationColor();
-                    if (test[item].Count > 5)
+                    if (groups[item].Count > 5)
                     {
                         GameUI._instance.setSpiritAdd();
                     }
                     AudioManager._instance.playNow();
-                    GameUI._instance.setScores((test[item].Count - 3)/2 + 1);
+                    GameUI._instance.setScores((groups[item].Count - 3)/2 + 1);
                 }
             }
         }
@@ -314,18 +314,18 @@ public class ConnectChecker : MonoBehaviour
     /// </summary>
     private void cleanAllMap()
     {
-        // Resets the marks only for stones listed in test; the dictionary is then emptied so
+        // Resets the marks only for stones listed in groups; the dictionary is then emptied so
         // setBlockNum can add the same keys again.
-        foreach (var item in test.Keys)
+        foreach (var item in groups.Keys)
         {
-            foreach (var item2 in test[item])
+            foreach (var item2 in groups[item])
             {
                 var b = item2.GetComponent<ItemCollecter>();
                 b.addKey = "";
                 b.m_isBlock = false;
             }
         }
-        test.Clear();
+        groups.Clear();
     }
     /// <summary>
     /// Shifts the column above head down one cell, from head's row to the top of the hidden buffer
@@ -344,10 +344,10 @@ public class ConnectChecker : MonoBehaviour
         var ret = headItem.m_colorType;
         for (int i = 1; i < AllItems.Count; i++)
         {
-            var Items = AllItems[i];
-            array[Items.m_X - 1, Items.m_Y].GetComponent<ItemCollecter>().m_colorType = Items.m_colorType;
-            var tras = Items.gameObject.transform.FindChild("StoneTween");
-            var map = array[Items.m_X - 1, Items.m_Y].transform;
+            var item = AllItems[i];
+            array[item.m_X - 1, item.m_Y].GetComponent<ItemCollecter>().m_colorType = item.m_colorType;
+            var tras = item.gameObject.transform.FindChild("StoneTween");
+            var map = array[item.m_X - 1, item.m_Y].transform;
             tras.parent = map;
         }
         headItem.transform.FindChild("StoneTween").parent = AllItems[AllItems.Count - 1].gameObject.transform;
@@ -371,10 +371,10 @@ public class ConnectChecker : MonoBehaviour
         }
         for (int i = AllItems.Count - 2; i >= 0; i--)
         {
-            var Items = AllItems[i];
-            array[Items.m_X + 1, head.m_Y].GetComponent<ItemCollecter>().m_colorType = Items.m_colorType;
-            var tras = Items.gameObject.transform.FindChild("StoneTween");
-            var map = array[Items.m_X + 1, head.m_Y].transform;
+            var item = AllItems[i];
+            array[item.m_X + 1, head.m_Y].GetComponent<ItemCollecter>().m_colorType = item.m_colorType;
+            var tras = item.gameObject.transform.FindChild("StoneTween");
+            var map = array[item.m_X + 1, head.m_Y].transform;
             tras.parent = map;
         }
         Transform tra = AllItems[AllItems.Count - 1].transform.FindChild("StoneTween");

@@ -49,15 +49,13 @@ public class ItemCollecter : MonoBehaviour
     /// <param name="key"></param>
     public void findColorWithMe(string key)
     {
-        // The names are swapped here: X holds the last column index and Y the last row index, and
-        // the bounds checks use them that way.
-        var X = GameObject.Find("Manager").GetComponent<CreatStone>().Width - 1;
-        var Y = GameObject.Find("Manager").GetComponent<CreatStone>().Height - 1;
+        var maxWidth = GameObject.Find("Manager").GetComponent<CreatStone>().Width - 1;
+        var maxHeight = GameObject.Find("Manager").GetComponent<CreatStone>().Height - 1;
         ItemCollecter rItem = null;
         ItemCollecter dItem = null;
         ItemCollecter lItem = null;
         ItemCollecter uItem = null;
-        if (m_Y < X)
+        if (m_Y < maxWidth)
         {
             var checkItem = array[m_X, m_Y + 1].GetComponent<ItemCollecter>();
             if (checkItem.m_colorType == m_colorType)
@@ -65,7 +63,7 @@ public class ItemCollecter : MonoBehaviour
                 rItem = checkItem;
             }
         }
-        if (m_X < Y)
+        if (m_X < maxHeight)
         {
             var checkItem = array[m_X + 1, m_Y].GetComponent<ItemCollecter>();
             if (checkItem.m_colorType == m_colorType)
@@ -89,7 +87,7 @@ public class ItemCollecter : MonoBehaviour
                 dItem = checkItem;
             }
         }
-        m_connectChecker.test[key].Add(gameObject);
+        m_connectChecker.groups[key].Add(gameObject);
         addKey = key;
         m_isBlock = true;
         if (lItem && (!lItem.m_isBlock))
