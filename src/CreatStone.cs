@@ -26,15 +26,15 @@ public class CreatStone : MonoBehaviour
     {
         // Seven extra rows above the visible Height feed falling stones. ConnectChecker reaches
         // into them up to MaxHeight + 7, which is the last row.
-        var x = 7+Height;
-        var y = Width;
-        GameObject[,] Ston = new GameObject[x, y];
+        var rows = 7+Height;
+        var columns = Width;
+        GameObject[,] Ston = new GameObject[rows, columns];
         Vector3 startPos = new Vector3(0, 10, 0);
-        Vector3 howfar = new Vector3(0, HowLongToCreat, 0);
-        Vector3 howfarr = new Vector3(HowLongToCreat, 0, 0);
-        for (int i = 0; i < x; i++)
+        Vector3 rowStep = new Vector3(0, HowLongToCreat, 0);
+        Vector3 columnStep = new Vector3(HowLongToCreat, 0, 0);
+        for (int i = 0; i < rows; i++)
         {
-            for (int j = 0; j < y; j++)
+            for (int j = 0; j < columns; j++)
             {
                 var ss = Instantiate(prefabs_Stone, startPos, Quaternion.identity, gameObject.transform);
                 // Names join row and column with no separator, so for example row 1 col 11 and row
@@ -45,9 +45,9 @@ public class CreatStone : MonoBehaviour
                 var a = ss.GetComponent<ItemCollecter>();
                 a.m_X = i;
                 a.m_Y = j;
-                startPos -= howfarr;
+                startPos -= columnStep;
             }
-            startPos -= howfar;
+            startPos -= rowStep;
             startPos.x = 0;
         }
 
