@@ -63,24 +63,24 @@ public class Player : MonoBehaviour {
 	bool isTakeBTN = false;
 	IEnumerator isPlayerStand()
 	{
-		int isPlayerStand2 = 0;
+		int standCount = 0;
 		while(true)
 		{
 			if(isTakeBTN)
 			{
-				isPlayerStand2 = 0;
+				standCount = 0;
 				isTakeBTN = false;
 			}
 			// Turns the character back to face 180 degrees once the counter goes above 1; each
 			// loop waits 0.5 s.
-			if(isPlayerStand2>1)
+			if(standCount>1)
 			{				
 				Vector3 a = new Vector3(0,180,0);	
 				m_transform.rotation = Quaternion.Euler(a);
 				StartCoroutine("rot",a);
-				isPlayerStand2 = 0;
+				standCount = 0;
 			}
-			isPlayerStand2++;
+			standCount++;
 			yield return new WaitForSeconds(0.5f);
 		}
 	}
