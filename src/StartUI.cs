@@ -24,8 +24,8 @@ public class StartUI : MonoBehaviour {
 
 	private List<GameObject> okScouse = new List<GameObject>();
 
-	private string c = "btn_mute_off";
-	private string k = "btn_mute_on";
+	private string soundOnSprite = "btn_mute_off";
+	private string soundOffSprite = "btn_mute_on";
 
 
 	// Use this for initialization
@@ -102,12 +102,11 @@ public class StartUI : MonoBehaviour {
 
 	//切换UI
 	private void changeName(){
-		// The sprite is set from the tag after it has been flipped, so "ON" shows c and "Off"
-		// shows k.
+		// The sprite is set from the tag after it has been flipped.
 		if (soundCK.tag == "ON") {
-			soundCK.GetComponent<UISprite> ().spriteName = c;
+			soundCK.GetComponent<UISprite> ().spriteName = soundOnSprite;
 		} else if (soundCK.tag == "Off") {
-			soundCK.GetComponent<UISprite> ().spriteName = k;
+			soundCK.GetComponent<UISprite> ().spriteName = soundOffSprite;
 		}
 	}
 
