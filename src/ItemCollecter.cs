@@ -49,13 +49,11 @@ public class ItemCollecter : MonoBehaviour
     /// <param name="key"></param>
     public void findColorWithMe(string key)
     {
-        var maxWidth = GameObject.Find("Manager").GetComponent<CreatStone>().Width - 1;
-        var maxHeight = GameObject.Find("Manager").GetComponent<CreatStone>().Height - 1;
         ItemCollecter rItem = null;
         ItemCollecter dItem = null;
         ItemCollecter lItem = null;
         ItemCollecter uItem = null;
-        if (m_Y < maxWidth)
+        if (m_Y < m_connectChecker.MaxWidth)
         {
             var checkItem = array[m_X, m_Y + 1].GetComponent<ItemCollecter>();
             if (checkItem.m_colorType == m_colorType)
@@ -63,7 +61,7 @@ public class ItemCollecter : MonoBehaviour
                 rItem = checkItem;
             }
         }
-        if (m_X < maxHeight)
+        if (m_X < m_connectChecker.MaxHeight)
         {
             var checkItem = array[m_X + 1, m_Y].GetComponent<ItemCollecter>();
             if (checkItem.m_colorType == m_colorType)
