@@ -73,7 +73,8 @@ public class GameUI : MonoBehaviour {
     /// </summary>
     public void gameOver()
     {
-        if (GameObject.Find("Robot").GetComponent<Player>().gameTime == Player.GameTime.gameOver)
+        Player player = GameObject.Find("Robot").GetComponent<Player>();
+        if (player.gameTime == Player.GameTime.gameOver)
         {
             return;
         }
@@ -94,7 +95,7 @@ public class GameUI : MonoBehaviour {
         {
             PlayerPrefs.SetInt("three", tempFenshu);
         }
-        GameObject.Find("Robot").GetComponent<Player>().setGameTime();
+        player.setGameTime();
         endUI.SetActive(true);
     }
 }
